@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class Enemys
+{
+    public UnityEngine.GameObject[] enemy;
+}
