@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
+public delegate void MissionCallBack(MissionItem mi);
+
 /// <summary>
 /// One mission goal for a single identity and tier. Progress lives in PlayerPrefs under a key per
 /// identity, while the reward flag is stored per tier.

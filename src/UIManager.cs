@@ -5,6 +5,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Linq;
 using DG.Tweening;
+using PayType = BmobPaysTypes.PayType;
+
+public delegate void UIDelegateInform();
 
 public class UIManager : Singleton<UIManager>
 {

@@ -1,0 +1,8 @@
+namespace BmobPaysTypes
+{
+    public enum PayType
+    {
+        AliPay,
+        WeChat,
+    }
+}

@@ -1,0 +1,7 @@
+public static class Const
+{
+    /// <summary>
+    /// The layer of what blocks the player (walls, jars, boxes, bombs).
+    /// </summary>
+    public const int COLLIDER_LAYERMASK = 8;
+}
