@@ -134,7 +134,7 @@ public static class Scenes
         for (int i = 0; i < Heroes; i++)
         {
             var slot = Button("Role_" + i, shop, "Hero" + i);
-            Mark(slot.gameObject, "Image", true);
+            Image(Ui("Image", slot.gameObject), null);
             Mark(slot.gameObject, "Selected", false);
             Mark(slot.gameObject, "Unlocked", false);
             if (i == 0)

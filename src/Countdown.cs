@@ -10,8 +10,8 @@ public class Countdown : MonoBehaviour
 {
     private Text CountDownText;
     private float time;
-    // Start is called before the first frame update
-    void Start()
+    // Awake, as OnEnable needs the text before Start runs
+    void Awake()
     {
         CountDownText = GetComponent<Text>();
     }
@@ -24,7 +24,7 @@ public class Countdown : MonoBehaviour
 
     IEnumerator CountDown()
     {
-        while (time-- >= 0 && Application.runInBackground)
+        while (--time >= 0 && Application.runInBackground)
         {
             CountDownText.text = time.ToString();
             yield return new WaitForSeconds(1f);

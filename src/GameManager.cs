@@ -311,6 +311,8 @@ public class GameManager : Singleton<GameManager>
         // Picks from the first nine spawn points only, so EnmeyWays needs at least 9 entries and
         // any beyond the ninth are never used.
         int EnemyIndex = UnityEngine.Random.Range(0, 9);
+        // Awake worked the durations out for the starting speed; they scale to the speed of now.
+        float speedUp = _enemyMoveSpeed / EnemyMoveSpeed;
         GameObject Enemy = Instantiate(Enemys[_levelIndex].enemy[UnityEngine.Random.Range(0, Enemys[_levelIndex].enemy.Length)], EnmeyWays[EnemyIndex], Quaternion.identity);
         // A spawn point farther from centre vertically than horizontally moves along Y, otherwise
         // along X. Either way it travels to the mirror point through the origin.
@@ -320,15 +322,13 @@ public class GameManager : Singleton<GameManager>
                 Enemy.transform.localEulerAngles = new Vector3(0, 0, -90);
             else
                 Enemy.transform.localEulerAngles = new Vector3(0, 0, 90);
-            // The duration comes from the speed read once in Awake, so later changes to
-            // EnemyMoveSpeed do not change how fast enemies cross.
-            Enemy.transform.DOMoveY(-Enemy.transform.position.y, _yMoveDuration).SetEase(Ease.Linear).SetUpdate(false);
+            Enemy.transform.DOMoveY(-Enemy.transform.position.y, _yMoveDuration * speedUp).SetEase(Ease.Linear).SetUpdate(false);
         } 
         else
         {
             if (Enemy.transform.position.x > 0)
                 Enemy.transform.localEulerAngles = new Vector3(0, 0, 180);
-            Enemy.transform.DOMoveX(-Enemy.transform.position.x, _xMoveDuration).SetEase(Ease.Linear).SetUpdate(false);
+            Enemy.transform.DOMoveX(-Enemy.transform.position.x, _xMoveDuration * speedUp).SetEase(Ease.Linear).SetUpdate(false);
         }
     }
     #endregion
@@ -366,6 +366,8 @@ public class GameManager : Singleton<GameManager>
     public void PlayerPickUpCoin(int specGoldNum = 0)
     {
         Tips.SetActive(false);
+        // A hero bought in the shop pays from the saved coins, so they are the current count.
+        _coinNum = PlayerPrefs.GetInt("CoinNum");
         if (specGoldNum == 0)
         {
             // Special roles get double score and coins on normal coins. Special gold amounts are
@@ -613,7 +615,7 @@ public class GameManager : Singleton<GameManager>
         // in full, again capped at 999.
         ISingleton<UnityAds>.Instance.unityAdsRewardFinished = new UnityAdsRewardFullPlayed(() =>
         {
-            _coinNum += 20;
+            _coinNum = PlayerPrefs.GetInt("CoinNum") + 20;
             _coinNum = _coinNum > 999 ? 999 : _coinNum;
             UpdateInformations();
             Singleton<UIManager>.Instance.UpdateUIInformations(_coinNum, _score, _bestScore);

@@ -297,8 +297,7 @@ public class MissionManager : ISingleton<MissionManager>
             }
         }
         
-        // Always restarts at tier 1; UpdateCurMissions advances only one tier per call, so
-        // restoring a saved later tier needs repeated calls.
+        // Restarts at tier 1; UpdateCurMissions then moves on past every tier already all claimed.
         _curMissionsDict = _missionConfig[_curLevel];
         
         UpdateCurMissions();
@@ -324,7 +323,7 @@ public class MissionManager : ISingleton<MissionManager>
     public void UpdateCurMissions()
     {
         // Stops at the last tier (5); after that the final missions stay current.
-        if (CurMissionComplete() && _curLevel < _missionConfig.Count)
+        while (CurMissionComplete() && _curLevel < _missionConfig.Count)
         {
             _curMissionsDict = _missionConfig[++_curLevel];
         }

@@ -513,8 +513,9 @@ public class UIManager : Singleton<UIManager>
             yield return _waitSec;
         }
 
-        // This also unsubscribes missionCallBack, so later completions are not reported until
+        // The report cycle ends the subscription, so later completions are not reported until
         // SetMissionHUD subscribes again.
+        ISingleton<MissionManager>.Instance.missionCallBack -= ShowMissionBeCompleted;
         RemoveHudMissionEventListener();
 
         ShowHudMission(false);
@@ -537,8 +538,6 @@ public class UIManager : Singleton<UIManager>
     private void RemoveHudMissionEventListener()
     {
         _btnHudMissionOpen.onClick.RemoveAllListeners();
-
-        ISingleton<MissionManager>.Instance.missionCallBack -= ShowMissionBeCompleted;
     }
 
     private void SetMissionHUD()

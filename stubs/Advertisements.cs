@@ -19,6 +19,10 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId) => _initialized;
 
-        public static void Show(string placementId, ShowOptions showOptions) => showOptions.resultCallback?.Invoke(ShowResult.Finished);
+        public static void Show(string placementId, ShowOptions showOptions)
+        {
+            Debug.Log("Reward video shown to the end");
+            showOptions.resultCallback?.Invoke(ShowResult.Finished);
+        }
     }
 }

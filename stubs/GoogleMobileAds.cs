@@ -30,6 +30,7 @@ namespace GoogleMobileAds.Api
         {
             if (!_loaded) return;
             _loaded = false;
+            UnityEngine.Debug.Log("Interstitial ad shown, then closed");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
