@@ -36,7 +36,12 @@ static class Play
         return GameHost.Screen();
     }
 
-    public static string Do(params string[] commands) => commands.Select(GameHost.Do).Last();
+    public static string Do(params string[] commands)
+    {
+        string screen = "";
+        foreach (var command in commands) screen = GameHost.Do(command);
+        return screen;
+    }
 
     /// <summary>Swipes the player to a cell, across first, then up or down.</summary>
     public static string Walk(int col, int row)
