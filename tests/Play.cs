@@ -66,6 +66,13 @@ static class Play
     public static char At(string screen, int col, int row) =>
         screen.Split('\n').Where(l => l.Length == 6 && l[0] == ' ').ElementAt(1 - row)[2 * col + 3];
 
+    /// <summary>An enemy appears on the player; returns the screen a second later.</summary>
+    public static string Die()
+    {
+        Spawn(GameManager.Instance.Enemys[0].enemy[0], PlayerController.Instance.GridX, PlayerController.Instance.GridY);
+        return Do("wait 0.75");
+    }
+
     /// <summary>Picks up the coin on the board.</summary>
     public static string TakeCoin()
     {
