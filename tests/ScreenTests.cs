@@ -65,20 +65,23 @@ public class ScreenTests
     [Fact]
     public void FinishBuysARandomLockedHeroWithTwoHundredCoins()
     {
-        Play.Launch(saves: "CoinNum=250 BestScore=9.0");
+        Play.Launch(saves: "CoinNum=450 BestScore=9.0");
         GameManager.Instance.PlayerDieTimes = 1;
         var screen = Play.Die();
-        Assert.Contains("Finish: Score=\"0\" BestScore=\"9\" Coin=\"50\"", screen);
+        Assert.Contains("Finish: Score=\"0\" BestScore=\"9\" Coin=\"250\"", screen);
         int hero = PlayerPrefs.GetInt("PlayerIndex");
         Assert.InRange(hero, 2, 3);
         Assert.Equal(1, PlayerPrefs.GetInt("Player" + hero));
-        Assert.Equal(50, PlayerPrefs.GetInt("CoinNum"));
+        Assert.Equal(250, PlayerPrefs.GetInt("CoinNum"));
         Assert.Contains("UnLock: ch_02=Hero" + hero, screen);
         Assert.Contains("PlayerImage=Hero" + hero, screen);
         Assert.DoesNotContain("Button_WatchAdCoins", screen);
         Assert.DoesNotContain("UnLock:", Play.Do("tap UnLock/Button_Close"));
         GameManager.Instance.WatchAdsGetCoin();
-        Assert.Equal(70, PlayerPrefs.GetInt("CoinNum"));
+        Assert.Equal(270, PlayerPrefs.GetInt("CoinNum"));
+        Play.Do("tap Button_Shop", "tap Role_" + (5 - hero));
+        GameManager.Instance.PlayerPickUpCoin(10);
+        Assert.Equal(80, PlayerPrefs.GetInt("CoinNum"));
     }
 
     [Fact]
