@@ -21,7 +21,6 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         /// <summary>The first finger on the screen, or null.</summary>
         public static Touch? touch;
-        public static readonly List<Exception> Exceptions = new List<Exception>();
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static double time, unscaledTime;
         internal static float deltaTime;
@@ -133,11 +132,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 
-        static void Report(Exception e)
-        {
-            Exceptions.Add(e);
-            Console.Error.WriteLine("Exception: " + e);
-        }
+        static void Report(Exception e) => Console.Error.WriteLine("Exception: " + e);
 
         static MethodInfo Method(Type type, string name)
         {
@@ -479,7 +474,6 @@ namespace UnityEngine
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.deltaTime;
         public static float timeScale { get; set; } = 1;
-        public static float unscaledTime => (float)Engine.unscaledTime;
     }
 
     public static class Application
@@ -536,7 +530,6 @@ namespace UnityEngine
             float d = from.magnitude * to.magnitude;
             return d < 1e-15f ? 0 : (float)(Math.Acos(Math.Clamp((from.x * to.x + from.y * to.y) / d, -1, 1)) * 180 / Math.PI);
         }
-        public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
 
     public struct Vector3
@@ -553,7 +546,6 @@ namespace UnityEngine
             var d = a - b;
             return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
         }
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Quaternion
