@@ -210,8 +210,9 @@ public class GameManager : Singleton<GameManager>
     /// <param name="ClickRight">是否点击了向右按钮。 否则点击了向左按钮。</param>
     public void SwitchPlayer(bool ClickRight)
     {
-        // The saved _playerIndex must be a key of _headPicList, meaning unlocked; otherwise the
-        // dictionary lookup throws.
+        // The shop and the purchase at Finish save their choice, so the saved one is current. It
+        // must be a key of _headPicList, meaning unlocked; otherwise the dictionary lookup throws.
+        _playerIndex = PlayerPrefs.GetInt("PlayerIndex");
         int index = GetIndexByPlayerIndex(_playerIndex);
         if(ClickRight)
             index++;

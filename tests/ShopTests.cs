@@ -65,6 +65,8 @@ public class ShopTests
     public void TheArrowsCycleTheUnlockedHeroesBothWays()
     {
         ToFinish("Player3=1");
+        // A hero chosen in the shop is where the arrows start from.
+        Play.Do("tap Button_Shop", "tap Role_3", "tap Shop/Button_Close");
         var animator = PlayerController.Instance.GetComponent<Animator>();
         string Hero(string arrow)
         {
@@ -72,9 +74,9 @@ public class ShopTests
             Assert.Equal(PlayerPrefs.GetInt("PlayerIndex"), animator.GetInteger("Player"));
             return screen.Substring(screen.IndexOf("PlayerImage=") + 12, 5);
         }
-        Assert.Equal("Hero3", Hero("Button_Right"));
         Assert.Equal("Hero1", Hero("Button_Right"));
-        Assert.Equal("Hero3", Hero("Button_Left"));
-        Assert.Equal(3, PlayerPrefs.GetInt("PlayerIndex"));
+        Assert.Equal("Hero3", Hero("Button_Right"));
+        Assert.Equal("Hero1", Hero("Button_Left"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PlayerIndex"));
     }
 }
