@@ -31,8 +31,7 @@ public class Enemy : BaseIdentity
             MissionManager.Instance.Record(this, 0, false);
             Destroy(gameObject);
         }
-
-        if (playerY < 1 && playerY != 0)
+        else if (playerY < 1 && playerY != 0)
         {
             MissionManager.Instance.Record(this, 0, false);
             Destroy(gameObject);

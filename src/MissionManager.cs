@@ -326,6 +326,9 @@ public class MissionManager : ISingleton<MissionManager>
         while (CurMissionComplete() && _curLevel < _missionConfig.Count)
         {
             _curMissionsDict = _missionConfig[++_curLevel];
+            // The Jar, Enemy and Boom counters, saved for all tiers, may have moved on since this
+            // tier was loaded.
+            foreach (var item in _curMissionsDict.Values) if (item.identity != Idenity.Coin) item.Init();
         }
     }
 

@@ -22,6 +22,10 @@ public class PlayerController : Singleton<PlayerController>
 	/// 闪烁协程
 	/// </summary>
 	private Coroutine _court;
+    /// <summary>
+	/// 闪烁中的物体
+	/// </summary>
+	private GameObject _twincleTarget;
     
     #region 网格坐标
     
@@ -128,9 +132,13 @@ public class PlayerController : Singleton<PlayerController>
 	/// <param name="times">次数</param>
 	public void DoTwincle(GameObject target, float lastTime, int times)
 	{
-		// Only one blink runs at a time; a new call cancels the old one, which can leave the
-		// target hidden.
-		if (_court != null) StopCoroutine(_court);  // 如果已有闪烁协程，先停止
+		// Only one blink runs at a time; a new call cancels the old one and shows its target again.
+		if (_court != null)
+		{
+			StopCoroutine(_court);  // 如果已有闪烁协程，先停止
+			if (_twincleTarget) _twincleTarget.SetActive(true);
+		}
+		_twincleTarget = target;
 		// 开始协程。这里没有使用DoTween。DT多用于 盾牌打开之类的操作下
 		_court = StartCoroutine(StartTwincle(target, lastTime, times));
 	}

@@ -140,9 +140,10 @@ public class PlayerStatus : ISingleton<PlayerStatus>
 				_icePrefab.transform.SetParent(_player.transform);
 				_icePrefab.transform.localPosition = Vector3.zero;
 				_icePrefab.transform.localScale = Vector3.one;
-				// Resetting the time restarts the countdown in Update, including when the shield
-				// is refreshed while it is active.
+				// Resetting the time and the blink restarts the countdown in Update, including when
+				// the shield is refreshed while it is active.
 				_shieldCurTime = 0;
+				_isTwincle = false;
 
 				break;
 		}

@@ -23,7 +23,8 @@ public class ShakeCamera : Singleton<ShakeCamera>
     /// </summary>
     public void ShakeCameraWithCount()
     {
-        mCurPos = Camera.main.transform.position;
+        // A shake that is still running keeps the rest position it saved.
+        if (shakeCount == 0) mCurPos = Camera.main.transform.position;
         shakeCount = Random.Range(10, 20);        
     }
 

@@ -361,6 +361,7 @@ public class UIManager : Singleton<UIManager>
 
     private void UpdateShopGold()
     {
+        if (_uiShopGold == null) _uiShopGold = Shop.transform.Find("Coin/Text").GetComponent<Text>();
         _uiShopGold.text = PlayerPrefs.GetInt("CoinNum").ToString();
     }
 
@@ -524,7 +525,7 @@ public class UIManager : Singleton<UIManager>
     private void UpdateHudMission(MissionItem mi)
     {
         uiHudMission.transform.Find("Describe").GetComponent<Text>().text = mi.Describe;
-        uiHudMission.transform.Find("Reward/Text").GetComponent<Text>().text = mi.goal.ToString();
+        uiHudMission.transform.Find("Reward/Text").GetComponent<Text>().text = mi.reward.ToString();
     }
 
     private void AddHudMissionEventListener()

@@ -119,6 +119,13 @@ public class BoardTests
         Assert.Equal(camera, Camera.main.transform.position);
         Assert.Equal(1, PlayerPrefs.GetInt("BoomNum"));
         Assert.Contains("HUD:", screen);
+
+        // A shake that starts while another runs still ends where the first started.
+        Play.Spawn(ItemManager.Instance.Bomb, 1, 1);
+        Engine.Run(0.05f);
+        Play.Spawn(ItemManager.Instance.Bomb, -1, 1);
+        Play.Do("wait 3");
+        Assert.Equal(camera, Camera.main.transform.position);
     }
 
     [Fact]

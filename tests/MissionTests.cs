@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +39,23 @@ public class MissionTests
     }
 
     [Fact]
+    public void TheNextTierCountsOnFromProgressMadeInTheSameGame()
+    {
+        Play.Launch(saves: "CoinNum=110 JarNum=18 EnemyNum=50 BoomNum=5");
+        var items = ItemManager.Instance;
+        items.weightList = new List<int> { 0, 0, 0, 100 };
+        Play.Spawn(items.Jar, 0, 1);
+        Play.Spawn(items.Jar, 1, 0);
+        Play.Do("up", "right");
+        Play.Die();
+        Play.Do("wait 1", "tap Button_Revive", "tap Button_Task", "tap Task_1/Button_Receive", "tap Task_2/Button_Receive", "tap Task_3/Button_Receive", "tap Task_4/Button_Receive", "tap Missions/Button_Close");
+        // Tier 2 counts on from the jars broken in tier 1 in this game.
+        Play.Spawn(items.Jar, 0, 1);
+        Play.Do("up");
+        Assert.Equal(21, PlayerPrefs.GetInt("JarNum"));
+    }
+
+    [Fact]
     public void ANewGameShowsTheFirstTierNotAllClaimed()
     {
         string claimed = " CoinNum1result=1 JarNum1result=1 EnemyNum1result=1 BoomNum1result=1 CoinNum2result=1 JarNum2result=1 EnemyNum2result=1 BoomNum2result=1";
@@ -55,7 +73,7 @@ public class MissionTests
         Assert.Contains("HudMission/Describe=\"游戏中累计获得 10 分\" HudMission/Reward/Text=\"10\"", screen);
         Assert.DoesNotContain("Image_hint", screen);
         screen = Play.Do("wait 1.25");
-        Assert.Contains("HudMission/Describe=\"游戏中累计砸碎 20 个罐子\" HudMission/Reward/Text=\"20\"", screen);
+        Assert.Contains("HudMission/Describe=\"游戏中累计砸碎 20 个罐子\" HudMission/Reward/Text=\"10\"", screen);
         Assert.DoesNotContain("HudMission", Play.Do("up"));
         Assert.DoesNotContain("HudMission", Play.Do("wait 2"));
     }

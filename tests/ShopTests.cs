@@ -13,6 +13,10 @@ public class ShopTests
     [Fact]
     public void TheShopSelectsUnlockedHeroesAndSellsLockedOnesForTwoHundred()
     {
+        // The shop opens before any Finish screen too.
+        Play.Launch(saves: "CoinNum=150");
+        GameManager.Instance.UseCoinToUnlockPlayer();
+        Assert.Contains("Shop: [Button_Close:close] Coin/Text=\"150\"", GameHost.Screen());
         ToFinish("CoinNum=150 Player2=1");
         var screen = Play.Do("tap Button_Shop");
         Assert.Contains("Shop: [Button_Close:close] Coin/Text=\"150\" [Role_0:Hero0] Role_0/Unpaid=unpaid [Role_1:Hero1] Role_1/Selected=selected Role_1/Unlocked=unlocked [Role_2:Hero2] Role_2/Unlocked=unlocked [Role_3:Hero3] Role_3/Locking=locking", screen);
