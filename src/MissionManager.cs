@@ -29,8 +29,10 @@ public class MissionItem
             _current = value;
             
             // Coin progress is not written under its key here, because "CoinNum" is also the saved
-            // coin balance.
-            if (identity!=Idenity.Coin)
+            // coin balance. A completed mission saves no more, so the saved count stays at the goal
+            // it shows. Init clears complete first, so it writes back the loaded count, which a
+            // later tier may have taken past this goal.
+            if (identity!=Idenity.Coin && !complete)
             {
                 SetPrefsValue();
             }
