@@ -28,7 +28,7 @@ public class Bomb : MonoBehaviour , IHitReceive
         yield return new WaitForSeconds(0.4f);
         ShakeCamera.Instance.ShakeCameraWithCount();
         AudioManager.Instance.PlaySE("Bomb");
-		GameObject temp = (GameObject)Object.Instantiate(BombEffects,new Vector3(transform.position.x,transform.position.y,2),Quaternion.identity);
+		Instantiate(BombEffects,new Vector3(transform.position.x,transform.position.y,2),Quaternion.identity);
 		Destroy(gameObject);
     }
 

@@ -285,8 +285,7 @@ public class GameManager : Singleton<GameManager>
     /// <param name="playerIndex">角色</param>
     int GetIndexByPlayerIndex(int playerIndex)
     {
-        var PlayerIndex = _headPicList[playerIndex];
-        return PlayerIndex.Key;
+        return _headPicList[playerIndex].Key;
     }
 
     /// <summary>
@@ -296,10 +295,9 @@ public class GameManager : Singleton<GameManager>
     {
         // Reverse lookup from position to PlayerType index. The [0] throws if no entry has that
         // position, which the wrap above prevents.
-        var Index = (from a in this._headPicList
-                     where a.Value.Key == index
-                     select a.Key).ToList()[0];
-        return Index;
+        return (from a in this._headPicList
+                where a.Value.Key == index
+                select a.Key).ToList()[0];
     }
     #endregion
 

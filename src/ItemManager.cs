@@ -51,8 +51,7 @@ public class ItemManager : Singleton<ItemManager> {
     {
         get
         {
-            int num = GridToNum(Singleton<PlayerController>.Instance.GridX, Singleton<PlayerController>.Instance.GridY);
-            return num;
+            return GridToNum(Singleton<PlayerController>.Instance.GridX, Singleton<PlayerController>.Instance.GridY);
         }
         // The assigned value is ignored; the field is recomputed from the player's current grid
         // position.
@@ -164,22 +163,22 @@ public class ItemManager : Singleton<ItemManager> {
 
         if (randomNum <=2  && probabilityLookUp<jarProbability)
         {
-            go =Instantiate(Jar, absPos, Quaternion.identity) as GameObject;
+            go =Instantiate(Jar, absPos, Quaternion.identity);
         }
         if (randomNum > 2 && randomNum <= 4 && probabilityLookUp<iceProbability)
         {
-            go = Instantiate(Ice, absPos, Quaternion.identity) as GameObject;
+            go = Instantiate(Ice, absPos, Quaternion.identity);
         }
         if (randomNum == 5 && probabilityLookUp< boxProbability)
         {
-            go =Instantiate(Box, absPos, Quaternion.identity) as GameObject;
+            go =Instantiate(Box, absPos, Quaternion.identity);
         }
 
         // Fallback so a spawn attempt always produces something: any roll that missed its
         // probability becomes a bomb.
         if (go == null)
         {
-            go = (GameObject) Instantiate(Bomb, absPos, Quaternion.identity);
+            go = Instantiate(Bomb, absPos, Quaternion.identity);
         }
     }
     #region Coroutine method
