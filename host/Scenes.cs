@@ -61,18 +61,18 @@ public static class Scenes
         var coin = Prefab(prefabs, "Coin", "Item", trigger: true);
         coin.AddComponent<Coin>().CoinEffects = coinEffect;
         coin.AddComponent<SelfRotate>().rotateSpeed = 90;
-        var jar = Prefab(prefabs, "Jar", "Item", layer: Const.COLLIDER_LAYERMASK);
+        var jar = Prefab(prefabs, "Jar", "Item", layer: Const.COLLIDER_LAYER);
         var jarAnimator = jar.AddComponent<Animator>();
         jarAnimator.enabled = false;
         jar.AddComponent<Jar>().anim = jarAnimator;
-        var box = Prefab(prefabs, "Box", "Item", layer: Const.COLLIDER_LAYERMASK);
+        var box = Prefab(prefabs, "Box", "Item", layer: Const.COLLIDER_LAYER);
         box.AddComponent<Animator>();
         box.AddComponent<Box>();
         var boom = Prefab(prefabs, "Boom", "Untagged", trigger: true, size: 1.2f);
         boom.AddComponent<Animator>();
         boom.AddComponent<Boom>();
         boom.AddComponent<AutoDestory>();
-        var bomb = Prefab(prefabs, "Bomb", "Item", layer: Const.COLLIDER_LAYERMASK);
+        var bomb = Prefab(prefabs, "Bomb", "Item", layer: Const.COLLIDER_LAYER);
         bomb.AddComponent<Bomb>().BombEffects = boom;
         var ice = Prefab(prefabs, "Ice", "Item", trigger: true);
         ice.AddComponent<Ice>();
@@ -334,7 +334,7 @@ public static class Scenes
         float edge = Cell * 1.5f + 0.25f, length = Cell * 3 + 1;
         foreach (var (x, y, w, h) in new[] { (-edge, 0f, 0.5f, length), (edge, 0f, 0.5f, length), (0f, edge, length, 0.5f), (0f, -edge, length, 0.5f) })
         {
-            var wall = new GameObject("Wall") { layer = Const.COLLIDER_LAYERMASK };
+            var wall = new GameObject("Wall") { layer = Const.COLLIDER_LAYER };
             wall.transform.SetParent(level.transform);
             wall.transform.position = new Vector3(x, y, 0);
             wall.AddComponent<BoxCollider2D>().size = new Vector2(w, h);

@@ -3,5 +3,5 @@ public static class Const
     /// <summary>
     /// The layer of what blocks the player (walls, jars, boxes, bombs).
     /// </summary>
-    public const int COLLIDER_LAYERMASK = 8;
+    public const int COLLIDER_LAYER = 8;
 }

@@ -87,28 +87,28 @@ public class PlayerBehavoir : Singleton<PlayerBehavoir>
     {
         RaycastHit2D hitInfo;
 
-        hitInfo = Physics2D.Raycast(transform.position, Vector2.up, checkDistance, 1 << 8);
+        hitInfo = Physics2D.Raycast(transform.position, Vector2.up, checkDistance, 1 << Const.COLLIDER_LAYER);
         if(hitInfo)   
             _canMoveToUp = false;       
         else        
             _canMoveToUp = true;
         
 
-        hitInfo = Physics2D.Raycast(transform.position, Vector2.down, checkDistance, 1 << 8);
+        hitInfo = Physics2D.Raycast(transform.position, Vector2.down, checkDistance, 1 << Const.COLLIDER_LAYER);
         if (hitInfo)
             _canMoveToDown = false;
         else
             _canMoveToDown = true;
 
 
-        hitInfo = Physics2D.Raycast(transform.position, Vector2.right, checkDistance, 1 << 8);
+        hitInfo = Physics2D.Raycast(transform.position, Vector2.right, checkDistance, 1 << Const.COLLIDER_LAYER);
         if (hitInfo)
             _canMoveToRight = false;
         else
             _canMoveToRight = true;
 
 
-        hitInfo = Physics2D.Raycast(transform.position, Vector2.left, checkDistance, 1 << 8);
+        hitInfo = Physics2D.Raycast(transform.position, Vector2.left, checkDistance, 1 << Const.COLLIDER_LAYER);
         if (hitInfo)
             _canMoveToLeft = false;
         else

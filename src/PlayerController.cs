@@ -55,7 +55,7 @@ public class PlayerController : Singleton<PlayerController>
             // A blocked move leaves the grid unchanged and sends "SomethingHitThis" to the first
             // collider on that layer within one cell; if the ray hits nothing, collider is null
             // and this throws.
-            Physics2D.Raycast(transform.position, Vector2.up, moveDistance, 1 << Const.COLLIDER_LAYERMASK)
+            Physics2D.Raycast(transform.position, Vector2.up, moveDistance, 1 << Const.COLLIDER_LAYER)
                 .collider.gameObject.SendMessage("SomethingHitThis");
 
             return;
@@ -72,7 +72,7 @@ public class PlayerController : Singleton<PlayerController>
     {
         if (!PlayerBehavoir.Instance.CanMoveToDown)
         {
-            Physics2D.Raycast(transform.position, Vector2.down, moveDistance, 1 << Const.COLLIDER_LAYERMASK)
+            Physics2D.Raycast(transform.position, Vector2.down, moveDistance, 1 << Const.COLLIDER_LAYER)
                 .collider.gameObject.SendMessage("SomethingHitThis");
             return;
         }
@@ -87,7 +87,7 @@ public class PlayerController : Singleton<PlayerController>
     {
         if (!PlayerBehavoir.Instance.CanMoveToRight)
         {
-            Physics2D.Raycast(transform.position, Vector2.right, moveDistance, 1 << Const.COLLIDER_LAYERMASK)
+            Physics2D.Raycast(transform.position, Vector2.right, moveDistance, 1 << Const.COLLIDER_LAYER)
                 .collider.gameObject.SendMessage("SomethingHitThis");
             return;
         }
@@ -101,7 +101,7 @@ public class PlayerController : Singleton<PlayerController>
         //判断前面是否有东西
         if (!PlayerBehavoir.Instance.CanMoveToLeft)
         {
-            Physics2D.Raycast(transform.position, Vector2.left, moveDistance, 1 << Const.COLLIDER_LAYERMASK)
+            Physics2D.Raycast(transform.position, Vector2.left, moveDistance, 1 << Const.COLLIDER_LAYER)
                 .collider.gameObject.SendMessage("SomethingHitThis");
          
             return;
