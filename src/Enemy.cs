@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Enemy : BaseIdentity
 {
-    private Vector2 _initPostion;
+    private Vector2 _initPosition;
     private bool _dirt = false;
     private Idenity _identity = Idenity.Enemy;
     private float _curDetectTime = 0;
@@ -17,21 +17,21 @@ public class Enemy : BaseIdentity
     // Start is called before the first frame update
     void Start()
     {
-        _initPostion = transform.position;
+        _initPosition = transform.position;
     }
 
     // Update is called once per frame
     void Update()
     {
-        var playerX = Mathf.Abs(transform.position.x + _initPostion.x);
-        var playerY = Mathf.Abs(transform.position.y + _initPostion.y);
+        var toEndX = Mathf.Abs(transform.position.x + _initPosition.x);
+        var toEndY = Mathf.Abs(transform.position.y + _initPosition.y);
 
-        if (playerX < 1 && playerX != 0)
+        if (toEndX < 1 && toEndX != 0)
         {
             MissionManager.Instance.Record(this, 0, false);
             Destroy(gameObject);
         }
-        else if (playerY < 1 && playerY != 0)
+        else if (toEndY < 1 && toEndY != 0)
         {
             MissionManager.Instance.Record(this, 0, false);
             Destroy(gameObject);
@@ -45,7 +45,7 @@ public class Enemy : BaseIdentity
         Debug.Log(Vector3.Distance(PlayerController.Instance.transform.position, transform.position));
         if(Vector3.Distance(PlayerController.Instance.transform.position, transform.position) < 3)
         {
-            Vector2 enemyVector = new Vector2(transform.position.x, transform.position.y) - _initPostion;
+            Vector2 enemyVector = new Vector2(transform.position.x, transform.position.y) - _initPosition;
             Vector2 enemyToPlayerVector = new Vector2((PlayerController.Instance.transform.position - transform.position).x,
                 (PlayerController.Instance.transform.position - transform.position).y);
 

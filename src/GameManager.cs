@@ -347,7 +347,7 @@ public class GameManager : Singleton<GameManager>
 
         // Picks a cell from 1 to 10 that avoids both the player's cell and the item's cell.
         int coinNum = Tools.RandomWithOutNum(1, 10, Singleton<ItemManager>.Instance.PlayerGridNum, Singleton<ItemManager>.Instance.ItemGridNum);
-        Vector2 coinXY = Singleton<ItemManager>.Instance.NumToFGrid(coinNum);
+        Vector2 coinXY = Singleton<ItemManager>.Instance.NumToGrid(coinNum);
         int coinX = (int)coinXY.x;
         int coinY = (int)coinXY.y;
         // Z of 5 sets the coin's depth relative to the continue effect, which is spawned at 4.

@@ -80,7 +80,7 @@ public class ItemManager : Singleton<ItemManager> {
     }
 
     // convert the number to grid position
-    public Vector2 NumToFGrid(int num)
+    public Vector2 NumToGrid(int num)
     {
         int colum, row;
         if (num > 6)
@@ -156,7 +156,7 @@ public class ItemManager : Singleton<ItemManager> {
         // choose one position to instantiate the item
         ItemGridNum = Tools.RandomWithOutNum(1, 10, PlayerGridNum,CoinGridNum);
         // variable that used to store the grid position
-        var gridPos = NumToFGrid(ItemGridNum);
+        var gridPos = NumToGrid(ItemGridNum);
         // the absolute position of target position
         var absPos = new Vector3(Singleton<GameManager>.Instance.offset.x + gridPos.x * Singleton<PlayerController>.Instance.moveDistance,
                                  Singleton<GameManager>.Instance.offset.y + gridPos.y * Singleton<PlayerController>.Instance.moveDistance, 5);

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public class LoadingManager : MonoBehaviour
 {
-    #region Componenet
+    #region Components
     [Header("GameObjects")]
     public Slider ProgressSlider;
     public Image Fader;
@@ -40,7 +40,7 @@ public class LoadingManager : MonoBehaviour
     {
         if (_sceneToLoad!="")
         {
-            StartCoroutine(FakeLoadAsynchoronously());
+            StartCoroutine(FakeLoadAsynchronously());
         }
         //UnityAds初始化、及申请Sdk
         UnityAds.Instance.Init();
@@ -78,7 +78,7 @@ public class LoadingManager : MonoBehaviour
     /// Fakes the progress loading.
     /// </summary>
     /// <returns>The progress loading.</returns>
-    protected virtual IEnumerator FakeLoadAsynchoronously()
+    protected virtual IEnumerator FakeLoadAsynchronously()
     {
         LoadingSetup();
 

@@ -334,7 +334,7 @@ public class MissionManager : ISingleton<MissionManager>
         }
     }
 
-    public bool HasAvalableMission()
+    public bool HasAvailableMission()
     {
         return _curMissionsDict[Idenity.Coin].complete && !_curMissionsDict[Idenity.Coin].gotReward
             || _curMissionsDict[Idenity.Jar].complete && !_curMissionsDict[Idenity.Jar].gotReward

@@ -21,7 +21,7 @@ public class PlayerController : Singleton<PlayerController>
     /// <summary>
 	/// 闪烁协程
 	/// </summary>
-	private Coroutine _court;
+	private Coroutine _twincleCoroutine;
     /// <summary>
 	/// 闪烁中的物体
 	/// </summary>
@@ -133,14 +133,14 @@ public class PlayerController : Singleton<PlayerController>
 	public void DoTwincle(GameObject target, float lastTime, int times)
 	{
 		// Only one blink runs at a time; a new call cancels the old one and shows its target again.
-		if (_court != null)
+		if (_twincleCoroutine != null)
 		{
-			StopCoroutine(_court);  // 如果已有闪烁协程，先停止
+			StopCoroutine(_twincleCoroutine);  // 如果已有闪烁协程，先停止
 			if (_twincleTarget) _twincleTarget.SetActive(true);
 		}
 		_twincleTarget = target;
 		// 开始协程。这里没有使用DoTween。DT多用于 盾牌打开之类的操作下
-		_court = StartCoroutine(StartTwincle(target, lastTime, times));
+		_twincleCoroutine = StartCoroutine(StartTwincle(target, lastTime, times));
 	}
 	
 	/// <summary>

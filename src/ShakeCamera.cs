@@ -4,7 +4,7 @@ public class ShakeCamera : Singleton<ShakeCamera>
 {
     private Vector3 mCurPos;
     private int shakeCount = 0;
-    private float radio = 0.2f;
+    private float radius = 0.2f;
 
     // Start is called before the first frame update
     void Start()
@@ -33,7 +33,7 @@ public class ShakeCamera : Singleton<ShakeCamera>
         if (shakeCount > 0)
         {
             shakeCount--;
-            float a = Random.Range(-radio, radio);
+            float a = Random.Range(-radius, radius);
             if (shakeCount == 0)
             {
                 Camera.main.transform.position = mCurPos;

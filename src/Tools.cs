@@ -15,8 +15,8 @@ public static class Tools
     /// </summary>
     public static int RandomWithOutNum(int min, int max, int num1, int num2)
     {
-        int num3 = UnityEngine.Random.Range(min, max);
-        return (num3 != num1 && num3 != num2) ? num3 : RandomWithOutNum(min, max, num1, num2);
+        int randomNum = UnityEngine.Random.Range(min, max);
+        return (randomNum != num1 && randomNum != num2) ? randomNum : RandomWithOutNum(min, max, num1, num2);
     }
 
     public static int RandomWithOutNum(int min, int max, int num1, int num2, int num3)

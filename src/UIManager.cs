@@ -55,7 +55,7 @@ public class UIManager : Singleton<UIManager>
     private Dictionary<int, KeyValuePair<int, Sprite>> _headPicList = new Dictionary<int, KeyValuePair<int, Sprite>>();
     private bool _isShopEntr = false,
         _missionUILoaded = false,
-        _ensure = false,
+        _showMissionBeforeBegin = false,
         _uiHudIsShowing = false;
 
     private GameObject _uiMission1, _uiMission2, _uiMission3, _uiMission4;
@@ -70,7 +70,7 @@ public class UIManager : Singleton<UIManager>
     /// </summary>
     private WaitForSeconds _waitSec = new WaitForSeconds(1.5f);
     private Queue<MissionItem> _missionList = new Queue<MissionItem>();
-    private bool _needShowContinuAd = true;
+    private bool _needShowContinueAd = true;
 
     public void OpenHUD()
     {
@@ -168,7 +168,7 @@ public class UIManager : Singleton<UIManager>
     {
         GameManager.Instance.PlayerImage.sprite = GameManager.Instance.PlayerType[PlayerPrefs.GetInt("PlayerIndex")];
 
-        _needShowContinuAd = true;
+        _needShowContinueAd = true;
 
         if (_uiShopGold == null)
         {
@@ -501,11 +501,11 @@ public class UIManager : Singleton<UIManager>
         if (!_uiHudIsShowing)
         {
             ShowHudMission(true);
-            StartCoroutine(HudMissionCouting());
+            StartCoroutine(HudMissionCounting());
         }
     }
 
-    IEnumerator HudMissionCouting()
+    IEnumerator HudMissionCounting()
     {
         while (_missionList.Count > 0)
         {
@@ -556,19 +556,19 @@ public class UIManager : Singleton<UIManager>
     {
         uiDelegate += EndToShowMission;
 
-        _ensure = true;
+        _showMissionBeforeBegin = true;
         ShowHudMission(true);
         StartCoroutine(MissionBeforeBegin());
     }
 
     private void EndToShowMission()
     {
-        // The guard makes a repeated uiDelegate call harmless. Clearing _ensure also ends
-        // MissionBeforeBegin at its next tick.
-        if (!_ensure)
+        // The guard makes a repeated uiDelegate call harmless. Clearing _showMissionBeforeBegin
+        // also ends MissionBeforeBegin at its next tick.
+        if (!_showMissionBeforeBegin)
             return;
 
-        _ensure = false;
+        _showMissionBeforeBegin = false;
 
         ShowHudMission(false);
 
@@ -583,7 +583,7 @@ public class UIManager : Singleton<UIManager>
 
         // This cycles through the current missions every 1.5 s. With 4 missions the order is
         // 0,1,2,3,0 and so on. At least one mission must exist, or curMis[0] throws.
-        while (_ensure)
+        while (_showMissionBeforeBegin)
         {
             UpdateHudMission(curMis[index]);
 
@@ -619,7 +619,7 @@ public class UIManager : Singleton<UIManager>
 
     private void UpdateHintPoint()
     {
-        uiHudMission.transform.Find("Image_hint").gameObject.SetActive(ISingleton<MissionManager>.Instance.HasAvalableMission());
+        uiHudMission.transform.Find("Image_hint").gameObject.SetActive(ISingleton<MissionManager>.Instance.HasAvailableMission());
     }
 
     static GameObject FindFirstEnabledSelectable(GameObject gameObject)
@@ -650,7 +650,7 @@ public class UIManager : Singleton<UIManager>
         menuOpen = null;
     }
 
-    IEnumerator DisablePanelDeleyed(Animator anim)
+    IEnumerator DisablePanelDelayed(Animator anim)
     {
         bool closedStateReached = false;
         bool wantToClose = true;
@@ -675,13 +675,13 @@ public class UIManager : Singleton<UIManager>
 
     /// <summary>
     /// Assigns rather than adds, so this replaces any other finished handler. The handler clears
-    /// _needShowContinuAd, which means the continue ad is offered at most once until the Finish
+    /// _needShowContinueAd, which means the continue ad is offered at most once until the Finish
     /// screen sets the flag back to true.
     /// </summary>
     private void CheckRewardBtnStatus()
     {
         ISingleton<UnityAds>.Instance.unityAdsRewardFinished = FullyWatchUnityAds;
-        watchUnityAdsBtn.gameObject.SetActive(_needShowContinuAd && ISingleton<UnityAds>.Instance.RewardAdsIsReady());
+        watchUnityAdsBtn.gameObject.SetActive(_needShowContinueAd && ISingleton<UnityAds>.Instance.RewardAdsIsReady());
     }
 
     /// <summary>
@@ -763,7 +763,7 @@ public class UIManager : Singleton<UIManager>
 
     private void FullyWatchUnityAds()
     {
-        _needShowContinuAd = false;
+        _needShowContinueAd = false;
         GameManager.Instance.StartGame();
         Debug.LogWarning("Unity Ads Watched!");
     }
